@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Pause panel with no behaviour beyond GameUIPanel.
+/// </summary>
+public class PauseUI : GameUIPanel 
+{
+
+}
