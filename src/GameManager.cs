@@ -70,6 +70,7 @@ public class GameManager : MonoBehaviour {
     private void Awake()
     {
         Application.targetFrameRate = 60;
+        Localization.SetLanguage(Application.systemLanguage);
         Input.multiTouchEnabled = false;
         mSDroundCount = ConfigHelper.RoundCount;
         manager = this;
