@@ -1,6 +1,6 @@
 // Stand-in for the ads, billing, leaderboard and sharing SDK: each call prints one line with its
 // arguments. There is no ad network, so no video is ever fetched. Billing answers unpaid: only a
-// test's own call (MarkPaid) makes a product paid.
+// test's own call (PaidProducts) makes a product paid.
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +25,6 @@ namespace TallaFen.Tools.IAP
         private static delstartAudioCallBack sStartAudio;
         private static delfinishAudioCallBack sFinishAudio;
         private static delpurchaseCallBack sPurchase;
-        private static readonly HashSet<string> sPaid = new HashSet<string>();
 
         private static void Print(string call, params object[] arguments)
         {
@@ -33,12 +32,9 @@ namespace TallaFen.Tools.IAP
         }
 
         /// <summary>
-        /// For tests only: the store answers this product paid from now on.
+        /// For tests only: the products that the store answers paid.
         /// </summary>
-        internal static void MarkPaid(string productId)
-        {
-            sPaid.Add(productId);
-        }
+        internal static HashSet<string> PaidProducts { get; } = new HashSet<string>();
 
         public static void setAudioCallBack(string objName, delstartAudioCallBack start, delfinishAudioCallBack finish)
         {
@@ -71,7 +67,7 @@ namespace TallaFen.Tools.IAP
             Print("purchaseProduct", productId);
             if (sPurchase != null)
             {
-                sPurchase(productId, sPaid.Contains(productId));
+                sPurchase(productId, PaidProducts.Contains(productId));
             }
         }
 
@@ -81,7 +77,7 @@ namespace TallaFen.Tools.IAP
         public static void restorePurchase()
         {
             Print("restorePurchase");
-            foreach (string productId in sPaid)
+            foreach (string productId in PaidProducts)
             {
                 if (sPurchase != null)
                 {
