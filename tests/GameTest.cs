@@ -83,12 +83,14 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Polls until a window is open, then taps.
+    /// Polls until a window is open, taps, and lets the stick take the pair (the second show's
+    /// window closes 0.07 s after the tap).
     /// </summary>
     protected static void TapInWindow()
     {
         Assert.True(RunUntil(() => WindowOpen));
         Run("tap");
+        Assert.True(RunUntil(() => !WindowOpen, 0.2f));
     }
 
     protected static int Count(string text, string part)
