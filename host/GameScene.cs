@@ -162,10 +162,11 @@ public static class GameScene
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string argument = words.Length > 1 ? words[1] : string.Empty;
+        float seconds;
         switch (words.Length > 0 ? words[0] : string.Empty)
         {
-            case "wait":
-                EngineLoop.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
+            case "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds):
+                EngineLoop.RunSeconds(seconds);
                 break;
             case "tap":
                 EngineLoop.Tap();

@@ -163,6 +163,11 @@ public class MenuTests : GameTest
         Run("wait 0.5");
         Assert.Contains("UpdateFPS: \"updateFPS:", Screen());
         Assert.Contains("RenderFPS: \"renderFPS:", Screen());
+        string curTime = EngineLoop.Find("CurTime").GetComponent<UnityEngine.UI.Text>().text;
+        Run("wait 0.4");
+        Assert.Equal(curTime, EngineLoop.Find("CurTime").GetComponent<UnityEngine.UI.Text>().text);
+        Run("wait 0.1");
+        Assert.NotEqual(curTime, EngineLoop.Find("CurTime").GetComponent<UnityEngine.UI.Text>().text);
         Run("click ShopScreenShotUtil.Shot");
         byte[] png = File.ReadAllBytes(Path.Combine(mDataPath, ShopScreenShotUtil.CAPTURE_FILE_NAME));
         Assert.Equal(PNG_SIGNATURE, png.Take(8));
