@@ -210,10 +210,10 @@ public static class GameScene
                 return;
             }
         }
-        foreach (MonoBehaviour script in EngineLoop.FindAll<MonoBehaviour>())
+        foreach (Component script in gameObject.mComponents)
         {
             MethodInfo method = script.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, Type.EmptyTypes, null);
-            if (script.gameObject == gameObject && method != null)
+            if (script is MonoBehaviour && method != null)
             {
                 method.Invoke(method.IsStatic ? null : script, null);
                 return;
