@@ -272,12 +272,7 @@ namespace UnityEngine
                 sInvokes.Remove(next);
                 if (next.Target.IsAlive)
                 {
-                    MethodInfo method = null;
-                    for (Type type = next.Target.GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
-                    {
-                        method = type.GetMethod(next.Method, MESSAGE_FLAGS, null, Type.EmptyTypes, null);
-                    }
-                    Call(next.Target, method, null);
+                    Send(next.Target, next.Method, null);
                 }
             }
         }
