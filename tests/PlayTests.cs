@@ -105,6 +105,7 @@ public class PlayTests : GameTest
     [Fact]
     public void LateTapSendsTheStickIntoAWheel()
     {
+        Random.InitState(1);
         StartRound(1);
         Assert.True(RunUntil(() => WindowOpen));
         Assert.True(RunUntil(() => !WindowOpen, 1));
