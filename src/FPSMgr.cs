@@ -72,9 +72,12 @@ public class FPSMgr : MonoBehaviour {
         // This window counts scaled time, so it stalls while Time.timeScale is 0.
         m_UpdateTimeLeft -= Time.deltaTime;
         // deltaTime is scaled, so timeScale / deltaTime is the real frame rate. At timeScale 0.5
-        // and deltaTime 0.01 this gives 50.
-        m_UpdateFPSTotal += Time.timeScale / Time.deltaTime;
-        m_UpdateFrameTotal++;
+        // and deltaTime 0.01 this gives 50. Paused frames (deltaTime 0) are left out of the mean.
+        if (Time.deltaTime > 0)
+        {
+            m_UpdateFPSTotal += Time.timeScale / Time.deltaTime;
+            m_UpdateFrameTotal++;
+        }
         if (m_UpdateTimeLeft <= 0.0)
         {
             m_UpdateFPS = m_UpdateFPSTotal / (float)m_UpdateFrameTotal;
