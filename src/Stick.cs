@@ -151,4 +151,12 @@ public class Stick : MonoBehaviour {
     {
         Destroy(gameObject);
     }
+    void OnDestroy()
+    {
+        // Start's materials read made this renderer's own copies; they go with the stick.
+        foreach (Material material in GetComponent<MeshRenderer>().materials)
+        {
+            Destroy(material);
+        }
+    }
 }

@@ -155,6 +155,10 @@ public abstract class Wheel : MonoBehaviour {
         {
             Destroy(mShadow.gameObject);
         }
+        foreach (Material material in GetComponent<MeshRenderer>().materials)
+        {
+            Destroy(material);
+        }
     }
 
     protected virtual void OnCollisionEnter(Collision collision)
