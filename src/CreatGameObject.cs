@@ -195,49 +195,48 @@ public class CreatGameObject : MonoBehaviour
 
 	private void CreatWheelAtPosition(Transform[] positions, int id)
 	{
-		int num = Random.Range(0, mpauseTimes.Length);
-		float[] pauseTimes = mpauseTimes[num];
+		float[] pauseTimes = mpauseTimes[Random.Range(0, mpauseTimes.Length)];
 		// Each spawned wheel is tracked in mWheels so DestroyCurrentObject and texture changes
 		// reach it.
-		GameObject gameObject = Instantiate(leftWheel, positions[0].position, positions[0].rotation) as GameObject;
-		mWheels.Add(gameObject);
-		Wheel wheel = gameObject.GetComponent<LeftWheel>();
-		wheel.MPosition = id;
-		Transform shadow;
+		GameObject leftObject = Instantiate(leftWheel, positions[0].position, positions[0].rotation);
+		mWheels.Add(leftObject);
+		Wheel left = leftObject.GetComponent<LeftWheel>();
+		left.MPosition = id;
+		Transform leftShadow;
 		if (id == 0)
 		{
-			shadow = Instantiate(m_show1LeftWheelShadow).transform;
+			leftShadow = Instantiate(m_show1LeftWheelShadow).transform;
 		}
 		else
 		{
-			shadow = Instantiate(m_show2LeftWheelShadow).transform;
+			leftShadow = Instantiate(m_show2LeftWheelShadow).transform;
 		}
-		wheel.SetFirstPointAndPauseTime(positions[0].position, pauseTimes, shadow);
-		GameObject gameObject2 = Instantiate(rightWheel, positions[1].position, positions[1].rotation) as GameObject;
-		mWheels.Add(gameObject2);
-		Wheel wheel2 = gameObject2.GetComponent<RightWheel>();
-		wheel2.MPosition = id;
-		Transform shadow2;
+		left.SetFirstPointAndPauseTime(positions[0].position, pauseTimes, leftShadow);
+		GameObject rightObject = Instantiate(rightWheel, positions[1].position, positions[1].rotation);
+		mWheels.Add(rightObject);
+		Wheel right = rightObject.GetComponent<RightWheel>();
+		right.MPosition = id;
+		Transform rightShadow;
 		if (id == 0)
 		{
-			shadow2 = Instantiate(m_show1RightWheelShadow).transform;
+			rightShadow = Instantiate(m_show1RightWheelShadow).transform;
 		}
 		else
 		{
-			shadow2 = Instantiate(m_show2RightWheelShadow).transform;
+			rightShadow = Instantiate(m_show2RightWheelShadow).transform;
 		}
-		wheel2.SetFirstPointAndPauseTime(positions[1].position, pauseTimes, shadow2);
+		right.SetFirstPointAndPauseTime(positions[1].position, pauseTimes, rightShadow);
 		// Only the latest pair per position is kept; an older pair at the same position stays in
 		// mWheels but no longer receives stop or velocity calls.
 		if (id == 0)
 		{
-			mPosition1CurrentLeftWheel = wheel;
-			mPosition1CurrentRightWheel = wheel2;
+			mPosition1CurrentLeftWheel = left;
+			mPosition1CurrentRightWheel = right;
 		}
 		else
 		{
-			mPosition2CurrentLeftWheel = wheel;
-			mPosition2CurrentRightWheel = wheel2;
+			mPosition2CurrentLeftWheel = left;
+			mPosition2CurrentRightWheel = right;
 		}
 	}
 
@@ -245,9 +244,9 @@ public class CreatGameObject : MonoBehaviour
 	{
 		// Random start at position 0 or 1, so CreateWheelAtAnthorPosition then alternates from
 		// there.
-		int num = Random.Range(0, 2);
-		mCurrentWheelPosition = num;
-		if (num == 0)
+		int position = Random.Range(0, 2);
+		mCurrentWheelPosition = position;
+		if (position == 0)
 		{
 			CreatWheelAtPosition(m_References1, 0);
 		}
@@ -262,22 +261,21 @@ public class CreatGameObject : MonoBehaviour
 	/// </summary>
 	public void CreateHelpWheel()
 	{
-		int num = Random.Range(0, mpauseTimes.Length);
-		float[] pauseTimes = mpauseTimes[num];
-		GameObject gameObject = Instantiate(lefthelpWheel, m_References1[0].position, m_References1[0].rotation) as GameObject;
-		mWheels.Add(gameObject);
-		Wheel wheel = gameObject.GetComponent<LeftHelpWheel>();
-		wheel.MPosition = 0;
-		Transform shadow = Instantiate(m_show1LeftWheelShadow).transform;
-		wheel.SetFirstPointAndPauseTime(m_References1[0].position, pauseTimes, shadow);
-		GameObject gameObject2 = Instantiate(righthelpWheel, m_References1[1].position, m_References1[1].rotation) as GameObject;
-		mWheels.Add(gameObject2);
-		Wheel wheel2 = gameObject2.GetComponent<RightHelpWheel>();
-		wheel2.MPosition = 0;
-		Transform shadow2 = Instantiate(m_show1RightWheelShadow).transform;
-		wheel2.SetFirstPointAndPauseTime(m_References1[1].position, pauseTimes, shadow2);
-		mPosition1CurrentLeftWheel = wheel;
-		mPosition1CurrentRightWheel = wheel2;
+		float[] pauseTimes = mpauseTimes[Random.Range(0, mpauseTimes.Length)];
+		GameObject leftObject = Instantiate(lefthelpWheel, m_References1[0].position, m_References1[0].rotation);
+		mWheels.Add(leftObject);
+		Wheel left = leftObject.GetComponent<LeftHelpWheel>();
+		left.MPosition = 0;
+		Transform leftShadow = Instantiate(m_show1LeftWheelShadow).transform;
+		left.SetFirstPointAndPauseTime(m_References1[0].position, pauseTimes, leftShadow);
+		GameObject rightObject = Instantiate(righthelpWheel, m_References1[1].position, m_References1[1].rotation);
+		mWheels.Add(rightObject);
+		Wheel right = rightObject.GetComponent<RightHelpWheel>();
+		right.MPosition = 0;
+		Transform rightShadow = Instantiate(m_show1RightWheelShadow).transform;
+		right.SetFirstPointAndPauseTime(m_References1[1].position, pauseTimes, rightShadow);
+		mPosition1CurrentLeftWheel = left;
+		mPosition1CurrentRightWheel = right;
 	}
 
 	public void SetStickCanCkeck()
@@ -293,10 +291,10 @@ public class CreatGameObject : MonoBehaviour
 			{
 				if (msticks[i] != null)
 				{
-					MeshRenderer component = msticks[i].GetComponent<MeshRenderer>();
+					MeshRenderer mesh = msticks[i].GetComponent<MeshRenderer>();
 					// Reading materials creates per-renderer material instances, so the texture
 					// applies only to this object.
-					component.materials[0].mainTexture = t;
+					mesh.materials[0].mainTexture = t;
 				}
 			}
 		}
@@ -308,8 +306,8 @@ public class CreatGameObject : MonoBehaviour
 		{
 			if (mWheels[j] != null)
 			{
-				MeshRenderer component2 = mWheels[j].GetComponent<MeshRenderer>();
-				component2.materials[0].mainTexture = t;
+				MeshRenderer mesh = mWheels[j].GetComponent<MeshRenderer>();
+				mesh.materials[0].mainTexture = t;
 			}
 		}
 	}
@@ -349,12 +347,12 @@ public class CreatGameObject : MonoBehaviour
 	{
 		// A new stick spawns only when there is none yet or the current one has finished its
 		// check, which keeps repeated calls from stacking sticks.
-		if (!(mcurrentStick != null) || mcurrentStick.GetmCkeckisOver)
+		if (mcurrentStick == null || mcurrentStick.GetmCkeckisOver)
 		{
 			m_DecorateStick.SetActive(false);
-			GameObject gameObject = Instantiate(stick, stickReference.position, stickReference.rotation) as GameObject;
-			mcurrentStick = gameObject.GetComponent<Stick>();
-			msticks.Add(gameObject);
+			GameObject stickObject = Instantiate(stick, stickReference.position, stickReference.rotation);
+			mcurrentStick = stickObject.GetComponent<Stick>();
+			msticks.Add(stickObject);
 		}
 	}
 
