@@ -130,11 +130,11 @@ public class AnalysisMgr
 	{
 		get
 		{
-			if (AnalysisMgr._inst == null)
+			if (_inst == null)
 			{
-				AnalysisMgr._inst = new AnalysisMgr();
+				_inst = new AnalysisMgr();
 			}
-			return AnalysisMgr._inst;
+			return _inst;
 		}
 	}
 
@@ -146,7 +146,7 @@ public class AnalysisMgr
 	{
 		try
 		{
-			TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", "ixlator");
+			TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", Consts.TD_CHANNEL_ID);
 		}
 		catch (Exception ex)
 		{
@@ -158,10 +158,10 @@ public class AnalysisMgr
 	{
 		try
 		{
-			TDGAAccount tDGAAccount = TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
-			if (tDGAAccount != null)
+			TDGAAccount account = TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
+			if (account != null)
 			{
-				tDGAAccount.SetAccountType(AccountType.ANONYMOUS);
+				account.SetAccountType(AccountType.ANONYMOUS);
 			}
 			else
 			{
@@ -229,21 +229,21 @@ public class AnalysisMgr
 		}
 		mChargeRequestItemID = string.Empty;
 		mChargeRequestOrderID = string.Empty;
-		string text = string.Empty;
+		string eventId = string.Empty;
 		// Only the no-ads item maps to an event name; for any other item the forwarded parameters
 		// carry an empty event name.
-		if (pItemID == global::TallaFen.Tools.Shop.Shop.Inst.NoadsID)
+		if (pItemID == Shop.Inst.NoadsID)
 		{
-			text = "Charge_NoAds";
+			eventId = EVENT_ID_CHARGE_ADS;
 		}
-		string pTestFuncParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, text);
+		string testFunctionParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, eventId);
 		try
 		{
-			global::TallaFen.Tools.IAP.IxlatorIAPSDK.setTestFunc2(pTestFuncParams);
+			IxlatorIAPSDK.setTestFunc2(testFunctionParams);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			Debug.Log("Error when calling AnalysisMgr.OnChargeSucess:" + ex2.Message);
+			Debug.Log("Error when calling AnalysisMgr.OnChargeSucess:" + ex.Message);
 		}
 	}
 
@@ -251,7 +251,7 @@ public class AnalysisMgr
 	{
 		try
 		{
-			TDGAMission.OnBegin("RiverJumpRound");
+			TDGAMission.OnBegin(MISSION_ID);
 		}
 		catch (Exception ex)
 		{
@@ -263,7 +263,7 @@ public class AnalysisMgr
 	{
 		try
 		{
-			TDGAMission.OnCompleted("RiverJumpRound");
+			TDGAMission.OnCompleted(MISSION_ID);
 		}
 		catch (Exception ex)
 		{
@@ -273,17 +273,15 @@ public class AnalysisMgr
 
 	public void OnRoundEvent(float pRoundDuration, int pRoundScore, string pItemName)
 	{
-		// Dividing by 1 changes nothing; the int cast truncates toward zero, so a 12.9 second
-		// round is reported as 12.
-		int num = (int)pRoundDuration / 1;
-		int num2 = pRoundScore / 1;
+		// The int cast truncates toward zero, so a 12.9 second round is reported as 12.
+		int duration = (int)pRoundDuration;
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("Round_Duration", num);
-		dictionary.Add("Round_Score", num2);
-		dictionary.Add("Round_Item", pItemName);
+		dictionary.Add(EVENT_KEY_ROUND_DURATION, duration);
+		dictionary.Add(EVENT_KEY_ROUND_SCORE, pRoundScore);
+		dictionary.Add(EVENT_KEY_ROUND_ITEM, pItemName);
 		try
 		{
-			TalkingDataGA.OnEvent("Round", dictionary);
+			TalkingDataGA.OnEvent(EVENT_ID_ROUND, dictionary);
 		}
 		catch (Exception ex)
 		{
@@ -291,14 +289,14 @@ public class AnalysisMgr
 		}
 		// The same values go to the IAP bridge as a flat list joined by "|", e.g.
 		// "FLURRY|Round|Round_Duration|12|Round_Score|40|Round_Item|Axe".
-		string pTestFuncParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, "Round", "Round_Duration", num.ToString(), "Round_Score", num2.ToString(), "Round_Item", pItemName);
+		string testFunctionParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, EVENT_ID_ROUND, EVENT_KEY_ROUND_DURATION, duration.ToString(), EVENT_KEY_ROUND_SCORE, pRoundScore.ToString(), EVENT_KEY_ROUND_ITEM, pItemName);
 		try
 		{
-			global::TallaFen.Tools.IAP.IxlatorIAPSDK.setTestFunc2(pTestFuncParams);
+			IxlatorIAPSDK.setTestFunc2(testFunctionParams);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			Debug.Log("Error when calling AnalysisMgr.OnRoundEvent:" + ex2.Message);
+			Debug.Log("Error when calling AnalysisMgr.OnRoundEvent:" + ex.Message);
 		}
 	}
 
@@ -327,54 +325,54 @@ public class AnalysisMgr
 		else
 		{
 			// Every failed level is reported with the same fixed reason string.
-			TDGAMission.OnFailed(level, "手残");
+			TDGAMission.OnFailed(level, DIE_RESON);
 		}
 	}
 
 	public void OnUIEvent(string pButtonName)
 	{
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("Name", pButtonName);
+		dictionary.Add(EVENT_KEY_BUTTON, pButtonName);
 		try
 		{
-			TalkingDataGA.OnEvent("ButtonClicked", dictionary);
+			TalkingDataGA.OnEvent(EVENT_ID_UI, dictionary);
 		}
 		catch (Exception ex)
 		{
 			Debug.Log("Error when calling AnalysisMgr.OnUIEvent:" + ex.Message);
 		}
-		string pTestFuncParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, "ButtonClicked", "Name", pButtonName);
+		string testFunctionParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, EVENT_ID_UI, EVENT_KEY_BUTTON, pButtonName);
 		try
 		{
-			global::TallaFen.Tools.IAP.IxlatorIAPSDK.setTestFunc2(pTestFuncParams);
+			IxlatorIAPSDK.setTestFunc2(testFunctionParams);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			Debug.Log("Error when calling AnalysisMgr.OnUIEvent:" + ex2.Message);
+			Debug.Log("Error when calling AnalysisMgr.OnUIEvent:" + ex.Message);
 		}
 	}
 
-	public void OnItemUnlockEvent(global::TallaFen.Tools.Shop.IShopItem pItem)
+	public void OnItemUnlockEvent(IShopItem pItem)
 	{
 		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("ItemName", pItem.Name);
-		dictionary.Add("UnlockType", pItem.UnlockType.ToString());
+		dictionary.Add(EVENT_KEY_ITEM_NAME, pItem.Name);
+		dictionary.Add(EVENT_KEY_ITEM_TYPE, pItem.UnlockType.ToString());
 		try
 		{
-			TalkingDataGA.OnEvent("UnlockItem", dictionary);
+			TalkingDataGA.OnEvent(EVENT_ID_UNLOCK_ITEM, dictionary);
 		}
 		catch (Exception ex)
 		{
 			Debug.Log("Error when calling AnalysisMgr.OnItemUnlockEvent:" + ex.Message);
 		}
-		string pTestFuncParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, "UnlockItem", "ItemName", pItem.Name, "UnlockType", pItem.UnlockType.ToString());
+		string testFunctionParams = BuildTestFunctionParams(FUNCTION_NAME_FLURRY, EVENT_ID_UNLOCK_ITEM, EVENT_KEY_ITEM_NAME, pItem.Name, EVENT_KEY_ITEM_TYPE, pItem.UnlockType.ToString());
 		try
 		{
-			global::TallaFen.Tools.IAP.IxlatorIAPSDK.setTestFunc2(pTestFuncParams);
+			IxlatorIAPSDK.setTestFunc2(testFunctionParams);
 		}
-		catch (Exception ex2)
+		catch (Exception ex)
 		{
-			Debug.Log("Error when calling AnalysisMgr.OnItemUnlockEvent:" + ex2.Message);
+			Debug.Log("Error when calling AnalysisMgr.OnItemUnlockEvent:" + ex.Message);
 		}
 	}
 
@@ -389,7 +387,7 @@ public class AnalysisMgr
 		for (int i = 0; i < pContents.Length - 1; i++)
 		{
 			stringBuilder.Append(pContents[i]);
-			stringBuilder.Append("|");
+			stringBuilder.Append(SEPERATOR_TEST_FUNCTION_PARAMS);
 		}
 		stringBuilder.Append(pContents[pContents.Length - 1]);
 		return stringBuilder.ToString();
