@@ -27,7 +27,7 @@ public class AudioMgr : MonoBehaviour
 	{
 		get
 		{
-			return AudioMgr._inst;
+			return _inst;
 		}
 	}
 
@@ -53,14 +53,10 @@ public class AudioMgr : MonoBehaviour
 		}
 	}
 
-	public AudioMgr()
-	{
-	}
-
 	private void Awake()
 	{
 		// Inst stays null until this Awake has run, so other scripts must not use it earlier.
-		AudioMgr._inst = this;
+		_inst = this;
 		mAudioSource = GetComponent<AudioSource>();
 		mIsAudioOn = ConfigHelper.AudioIsON;
 	}
@@ -113,10 +109,10 @@ public class AudioMgr : MonoBehaviour
 	{
 		// Picks index 0 or 1, since the upper bound is exclusive, so m_correctAudio needs at least
 		// two clips.
-		int num = Random.Range(0, 2);
+		int index = Random.Range(0, 2);
 		if (mIsAudioOn && m_correctAudio != null)
 		{
-			mAudioSource.PlayOneShot(m_correctAudio[num]);
+			mAudioSource.PlayOneShot(m_correctAudio[index]);
 		}
 	}
 
