@@ -17,8 +17,8 @@ public class EndUI : GameUIPanel
     public void RateBtn_OnClick()
     {
         AudioMgr.Inst.PlayClickMusic();
-        AnalysisMgr.Inst.OnUIEvent("UI_End_Rate");
-        IxlatorIAPSDK.showRateApp("com.ixlator.temponuts", "YOUR_APP_ID");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_RATE);
+        IxlatorIAPSDK.showRateApp(Consts.APP_PACKAGE, "YOUR_APP_ID");
     }
 
     public void ShareBtn_OnClick()
@@ -33,7 +33,7 @@ public class EndUI : GameUIPanel
     {
         
         Hide();
-        AnalysisMgr.Inst.OnUIEvent("UI_End_Continue");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_CONTINUE);
         GameManager.manager.PlayEndAnimation();
         // Waits one second for the end animation before showing the start panel.
         Invoke("ShowStartPanel",1);
@@ -70,7 +70,7 @@ public class EndUI : GameUIPanel
 
     private string GetLevelText() 
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             m_level.font = m_CNFont;
             return "关卡";
@@ -83,7 +83,7 @@ public class EndUI : GameUIPanel
     }
     private string GetPassText() 
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             m_pass.font = m_CNFont;
             return "通过!";
@@ -97,13 +97,13 @@ public class EndUI : GameUIPanel
 
     private void ShareApp() 
     {
-        AnalysisMgr.Inst.OnUIEvent("UI_End_Share");
-        IxlatorIAPSDK.shareApp(GetShareText(), Scene.m_inst.GetPicturePath(), "com.ixlator.temponuts", "YOUR_APP_ID");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_SHARE);
+        IxlatorIAPSDK.shareApp(GetShareText(), Scene.m_inst.GetPicturePath(), Consts.APP_PACKAGE, "YOUR_APP_ID");
     }
 
     private string GetShareText() 
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             // Shares the level minus one, the last level cleared.
             return "我在#TempoNuts 中玩到第" + (GameManager.manager.m_currentLevel - 1) + "关。你来试试！";

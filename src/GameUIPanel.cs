@@ -34,7 +34,7 @@ public class GameUIPanel : MonoBehaviour ,IGameUIPanel
         // Any language code other than "CN" falls back to English.
         if (m_texts != null)
         {
-            if (Localization.GetLanguage().Equals("CN"))
+            if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
             {
                 for (int i = 0; i < m_texts.Length; i++)
                 {
@@ -52,7 +52,7 @@ public class GameUIPanel : MonoBehaviour ,IGameUIPanel
         if (m_images != null)
         {
 
-            if (Localization.GetLanguage().Equals("CN"))
+            if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
             {
                 for (int i = 0; i < m_images.Length; i++)
                 {

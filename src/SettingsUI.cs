@@ -27,7 +27,7 @@ public class SettingsUI : GameUIPanel
         // Start panel shown after 0.6 s so the hide animation plays first.
         Invoke("ShowPreviousPanel", 0.6f);
         AudioMgr.Inst.PlayClickMusic();
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Back");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_BACK);
     }
 
     public void SoundBtn_OnClick()
@@ -35,7 +35,7 @@ public class SettingsUI : GameUIPanel
         // Toggles audio and refreshes the icon in the same call so they stay in sync.
         AudioMgr.Inst.IsAudioOn = !AudioMgr.Inst.IsAudioOn;
         SetSoundButton();
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Sound");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_SOUND);
     }
 
     public void SetRestoreBtnHide() 
@@ -47,28 +47,28 @@ public class SettingsUI : GameUIPanel
     {
         AudioMgr.Inst.PlayClickMusic();
         IxlatorIAPSDK.restorePurchase();
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Restore");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_RESTORE);
     }
 
     public void EmailBtn_OnClick()
     {
         AudioMgr.Inst.PlayClickMusic();
         IxlatorIAPSDK.emailTo("feedback@studio.example", GetEmailText());
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Email");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_EMAIL);
     }
 
     public void FBbt_OnClick() 
     {
         AudioMgr.Inst.PlayClickMusic();
         IxlatorIAPSDK.dianZan();
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Facebook");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_FACEBOOK);
     }
 
     public void TwitterBt_OnClick() 
     {
         AudioMgr.Inst.PlayClickMusic();
         IxlatorIAPSDK.twitterFollow();
-        AnalysisMgr.Inst.OnUIEvent("UI_Settings_Twitter");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_SETTINGS_TWITTER);
     }
     protected override void OnShow()
     {
@@ -79,7 +79,7 @@ public class SettingsUI : GameUIPanel
 
     private string GetEmailText() 
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             return "TempoNuts 游戏反馈";
         }
@@ -113,7 +113,7 @@ public class SettingsUI : GameUIPanel
     private void SetSoundButton() 
     {
         // Sound icons have separate CN artwork.
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             m_SoundButtonImage.sprite = AudioMgr.Inst.IsAudioOn ? m_SoundOnSpriteCn : m_SoundOffSpriteCn;
         }

@@ -110,13 +110,13 @@ public class StartUI : GameUIPanel
             return;
         if (!Shop.Inst.IsNoAds)
         {
-            AnalysisMgr.Inst.OnUIEvent("UI_Home_NoAds");
+            AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_NOADS);
             Shop.Inst.NoAds();
         }
         else
         {
-            AnalysisMgr.Inst.OnUIEvent("UI_End_Rate");
-            IxlatorIAPSDK.showRateApp("com.ixlator.temponuts", "YOUR_APP_STORE_ID");
+            AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_END_RATE);
+            IxlatorIAPSDK.showRateApp(Consts.APP_PACKAGE, "YOUR_APP_STORE_ID");
         }
         AudioMgr.Inst.PlayClickMusic();
     }
@@ -125,7 +125,7 @@ public class StartUI : GameUIPanel
         if (mStartBtClick || mSetBtClick || mHelpBtClick)
             return;
         mSetBtClick = true;
-        AnalysisMgr.Inst.OnUIEvent("UI_Home_Settings");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_SETTINGS);
         Hide();
         Invoke("OpenSetView", 0.5f);
         AudioMgr.Inst.PlayClickMusic();
@@ -135,7 +135,7 @@ public class StartUI : GameUIPanel
         if (mStartBtClick || mSetBtClick || mHelpBtClick)
             return;
         mHelpBtClick = true;
-        AnalysisMgr.Inst.OnUIEvent("UI_Home_Help");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_HELP);
         Hide();
         m_HelpUI.Show(this);
         GameManager.manager.PlayStartAnimation();
@@ -147,7 +147,7 @@ public class StartUI : GameUIPanel
         if (mStartBtClick || mSetBtClick || mHelpBtClick)
             return;
         mStartBtClick = true;
-        AnalysisMgr.Inst.OnUIEvent("UI_Home_Start");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_START);
         Hide();
         GameManager.manager.PlayStartAnimation();
         if (GameManager.manager.HaveDoHelp)
@@ -167,16 +167,16 @@ public class StartUI : GameUIPanel
         if (mStartBtClick || mSetBtClick || mHelpBtClick)
             return;
         AudioMgr.Inst.PlayClickMusic();
-        AnalysisMgr.Inst.OnUIEvent("UI_Home_Rank");
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_RANK);
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            TallaFen.Tools.IAP.IxlatorIAPSDK.authenticateLocalPlayer();
-            TallaFen.Tools.IAP.IxlatorIAPSDK.showLeaderboard("YOUR_LEADERBOARD_ID");
+            IxlatorIAPSDK.authenticateLocalPlayer();
+            IxlatorIAPSDK.showLeaderboard("YOUR_LEADERBOARD_ID");
 
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            TallaFen.Tools.IAP.IxlatorIAPSDK.showLeaderboard("com.ixlator.temponuts.score");
+            IxlatorIAPSDK.showLeaderboard("com.ixlator.temponuts.score");
         }
     }
     public void PraiseBtn_OnClick()
@@ -184,8 +184,8 @@ public class StartUI : GameUIPanel
         if (mStartBtClick || mSetBtClick || mHelpBtClick)
             return;
         AudioMgr.Inst.PlayClickMusic();
-        TallaFen.Tools.IAP.IxlatorIAPSDK.dianZan();
-        AnalysisMgr.Inst.OnUIEvent("UI_Home_Like");
+        IxlatorIAPSDK.dianZan();
+        AnalysisMgr.Inst.OnUIEvent(AnalysisMgr.EVENT_UI_HOME_LIKE);
     }
 
     public void SetNoAdsButtonToRate()
@@ -230,7 +230,7 @@ public class StartUI : GameUIPanel
 
     private string GetLevelText()
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             m_Level.font = m_CNFont;
             m_Level.fontSize = 48;
@@ -246,7 +246,7 @@ public class StartUI : GameUIPanel
 
     private string GetRoundText()
     {
-        if (Localization.GetLanguage().Equals("CN"))
+        if (Localization.GetLanguage().Equals(Localization.LANGUAGE_SIMPLIFIED_CHINESE))
         {
             m_Round.font = m_CNFont;
             m_Round.fontSize = 20;
