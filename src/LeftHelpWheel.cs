@@ -30,11 +30,10 @@ public class LeftHelpWheel : Wheel  {
         // the same as 0.
         euler.z = 360 - (90 * rotateNum) % 360;
         mtransform.eulerAngles = euler;
-        int aa = (int)rotateNum;
         // A fraction above 0.1 means mid-roll on a corner, with the centre above the pivot by half
         // the diagonal. For side 2 that is sqrt(2) ≈ 1.414. Otherwise the wheel rests on a face,
         // offset by half a side.
-        if ((rotateNum - aa) > 0.1f)
+        if ((rotateNum - (int)rotateNum) > 0.1f)
         {
             euler.x = mrotateReferencePoint.x;
 

@@ -60,10 +60,9 @@ public class LeftWheel : Wheel
         // gives 360 - 135 = 225.
         position.z = 360 - 90 * rotateNum % 360;
         mtransform.eulerAngles = position;
-        int temp = (int)rotateNum;
         // A fractional count means the wheel is balanced on a corner, so its centre sits half a
         // diagonal above the pivot.
-        if (rotateNum - temp > 0.1f)
+        if (rotateNum - (int)rotateNum > 0.1f)
         {
             position.x = mrotateReferencePoint.x;
             position.z = mrotateReferencePoint.z;

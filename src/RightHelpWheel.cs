@@ -32,8 +32,7 @@ public class RightHelpWheel : Wheel
         // Snaps to a multiple of 90 degrees; e.g. rotateNum 2.5 gives 225.
         position.z = 90 * rotateNum % 360;
         mtransform.eulerAngles = position;
-        int temp = (int)rotateNum;
-        if (rotateNum - temp > 0.1f)
+        if (rotateNum - (int)rotateNum > 0.1f)
         {
             position.x = mrotateReferencePoint.x;
             position.z = mrotateReferencePoint.z;

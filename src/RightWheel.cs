@@ -32,9 +32,8 @@ public class RightWheel : Wheel
         // Counter-clockwise snap angle; e.g. rotateNum 3 gives 270.
         position.z = 90 * rotateNum % 360;
         mtransform.eulerAngles = position;
-        int temp = (int)rotateNum;
         // Fractional count means corner-up, centre raised by half the diagonal.
-        if (rotateNum - temp > 0.1f)
+        if (rotateNum - (int)rotateNum > 0.1f)
         {
             position.x = mrotateReferencePoint.x;
             position.z = mrotateReferencePoint.z;
