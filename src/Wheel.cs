@@ -11,7 +11,7 @@ public abstract class Wheel : MonoBehaviour {
     protected int mrotateNum;
     protected float m_rotateTime;
     protected Rigidbody mrigidbody;
-    protected float mrotateTime;
+    protected float mrotateElapsedTime;
     /// <summary>
     /// Must have more entries than the highest step reached, since it is indexed by mrotateNum
     /// after each increment.
@@ -72,8 +72,8 @@ public abstract class Wheel : MonoBehaviour {
         if (checkTotal)
         {
             mtransform.RotateAround(mrotateReferencePoint, Vector3.forward, mrotateSpeed * Time.deltaTime);
-            mrotateTime +=Time.deltaTime;
-            if (mrotateTime  >= m_rotateTime)
+            mrotateElapsedTime +=Time.deltaTime;
+            if (mrotateElapsedTime  >= m_rotateTime)
             {                
                 mrotateNum++;                
                 // Snaps pose exactly to avoid drift from frame-sized rotation increments.
@@ -91,7 +91,7 @@ public abstract class Wheel : MonoBehaviour {
                 Invoke("ResetData", mpauseTime[mrotateNum]);
             }
             // At half a step the wheel is corner-up, so the pivot shifts to the next corner here.
-            if (checkHalf && mrotateTime >= mHalfRotateTime)
+            if (checkHalf && mrotateElapsedTime >= mHalfRotateTime)
             {                
                 // At the final step the roll stops without moving the pivot; ResetData then drops
                 // the wheel.
@@ -114,7 +114,7 @@ public abstract class Wheel : MonoBehaviour {
     {
         checkTotal = true;
         checkHalf = true;        
-        mrotateTime = 0 ;
+        mrotateElapsedTime = 0 ;
         // Step 4 is the only window in which a tap counts as correct for this slot; the window
         // closes when the next step ends.
         if (mrotateNum == 4)
