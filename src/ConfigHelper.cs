@@ -47,8 +47,7 @@ public class ConfigHelper
                 // The attribute holds the DES-encrypted decimal text, and the setter writes the
                 // same form. The two must stay symmetric.
                 string deseValue = Cryptography.DES.DESDecrypt(value);
-                int level = StringToInt32(deseValue, 1);
-                return level;
+                return StringToInt32(deseValue, 1);
             }
             else
                 return 1;
@@ -58,7 +57,7 @@ public class ConfigHelper
             string valueStr = value.ToString();
             string desCValue = Cryptography.DES.DESEncrypt(valueStr);
             XmlDocument doc = new XmlDocument();
-            XmlElement rootNode = (XmlElement)doc.CreateElement(NODE_GAME_DATA);
+            XmlElement rootNode = doc.CreateElement(NODE_GAME_DATA);
             XmlAttribute attr = doc.CreateAttribute("level");
             attr.Value = desCValue;
             rootNode.Attributes.Append(attr);
@@ -81,8 +80,7 @@ public class ConfigHelper
                 var value = xE.Attributes["music"].Value;
                 // bool.ToString writes "True" or "False", which Convert.ToBoolean reads back
                 // case-insensitively. Bad text means sound on.
-                bool isAudio = StringToBool(value, true);
-                return isAudio;
+                return StringToBool(value, true);
             }
             else
                 return true;
@@ -91,7 +89,7 @@ public class ConfigHelper
         {
 
             XmlDocument doc = new XmlDocument();
-            XmlElement rootNode = (XmlElement)doc.CreateElement(NODE_GAME_DATA);
+            XmlElement rootNode = doc.CreateElement(NODE_GAME_DATA);
             XmlAttribute attr = doc.CreateAttribute("music");
             attr.Value = value.ToString();
             rootNode.Attributes.Append(attr);
@@ -113,8 +111,7 @@ public class ConfigHelper
                 var node = doc.SelectSingleNode(NODE_GAME_DATA);
                 XmlElement xE = node as XmlElement;
                 var value = xE.Attributes["roundCount"].Value;
-                int roundCoun = StringToInt32(value, 0);
-                return roundCoun;
+                return StringToInt32(value, 0);
             }
             else
                 return 0;
@@ -123,7 +120,7 @@ public class ConfigHelper
         {
 
             XmlDocument doc = new XmlDocument();
-            XmlElement rootNode = (XmlElement)doc.CreateElement(NODE_GAME_DATA);
+            XmlElement rootNode = doc.CreateElement(NODE_GAME_DATA);
             XmlAttribute attr = doc.CreateAttribute("roundCount");
             attr.Value = value.ToString();
             rootNode.Attributes.Append(attr);
@@ -145,8 +142,7 @@ public class ConfigHelper
                 var node = doc.SelectSingleNode(NODE_GAME_DATA);
                 XmlElement xE = node as XmlElement;
                 var value = xE.Attributes["help"].Value;
-                bool isAudio = StringToBool(value, false);
-                return isAudio;
+                return StringToBool(value, false);
             }
             else
                 return false;
@@ -155,7 +151,7 @@ public class ConfigHelper
         {
 
             XmlDocument doc = new XmlDocument();
-            XmlElement rootNode = (XmlElement)doc.CreateElement(NODE_GAME_DATA);
+            XmlElement rootNode = doc.CreateElement(NODE_GAME_DATA);
             XmlAttribute attr = doc.CreateAttribute("help");
             attr.Value = value.ToString();
             rootNode.Attributes.Append(attr);
@@ -280,36 +276,35 @@ public class ConfigHelper
 
     #region Utility Methods
     /// <summary>
-    /// These file names repeat the CONFIG_ constants above, which this code does not use. Changing
-    /// one does not change the other, and renaming a file strands existing saves.
+    /// Renaming a file strands existing saves.
     /// </summary>
     private static string GetHighLevelPath()
     {
-        return Application.persistentDataPath + "/HighLevel.xml";
+        return Application.persistentDataPath + "/" + CONFIG_HIGHLEVEL;
     }
 
     private static string GetMusicPath()
     {
-        return Application.persistentDataPath + "/Music.xml";
+        return Application.persistentDataPath + "/" + CONFIG_MUSIC;
     }
 
     private static string GetHelpPath()
     {
-        return Application.persistentDataPath + "/Help.xml";
+        return Application.persistentDataPath + "/" + CONFIG_HELP;
     }
 
     private static string GetRoundCountPath()
     {
-        return Application.persistentDataPath + "/RoundCont.xml";
+        return Application.persistentDataPath + "/" + CONFIG_ROUNDCONT;
     }
     private static string GetConfigFilePath()
     {
-        return GetConfigFileDirectory() + "/Config.xml";
+        return GetConfigFileDirectory() + "/" + Consts.CONFIG_FILE;
     }
 
     private static string GetConfigFileDirectory()
     {
-        return Application.persistentDataPath + "/Data";
+        return Application.persistentDataPath + "/" + DATA_DIRECTORY;
     }
     #endregion
 
