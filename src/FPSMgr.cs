@@ -80,7 +80,7 @@ public class FPSMgr : MonoBehaviour {
         }
         if (m_UpdateTimeLeft <= 0.0)
         {
-            m_UpdateFPS = m_UpdateFPSTotal / (float)m_UpdateFrameTotal;
+            m_UpdateFPS = m_UpdateFPSTotal / m_UpdateFrameTotal;
             m_UpdateTimeLeft = UPDATE_FPS_INTERVAL;
             m_UpdateFPSTotal = 0.0f;
             m_UpdateFrameTotal = 0;
@@ -95,7 +95,7 @@ public class FPSMgr : MonoBehaviour {
         m_RenderedFrameCountLast = Time.renderedFrameCount;
         if (m_RenderTimeLeft <= 0.0)
         {
-            m_RenderFPS = m_RenderFPSTotal / (float)m_RenderFrameTotal;
+            m_RenderFPS = m_RenderFPSTotal / m_RenderFrameTotal;
             m_RenderTimeLeft = UPDATE_FPS_INTERVAL;
             m_RenderFPSTotal = 0.0f;
             m_RenderFrameTotal = 0;

@@ -117,10 +117,10 @@ public class GameManager : MonoBehaviour {
     {
         try
         {
-            IShopItem shopIcm = Shop.Inst.GetItemByID(id);
+            IShopItem shopItem = Shop.Inst.GetItemByID(id);
             string itemName = id;
-            double price = Convert.ToDouble(shopIcm.Price);
-            string currencyType = shopIcm.PriceUnit;
+            double price = shopItem.Price;
+            string currencyType = shopItem.PriceUnit;
             AnalysisMgr.Inst.OnAnalysisSDKChargeRequest(itemName, price, currencyType, 0, string.Empty);
             if (success)
             {

@@ -77,7 +77,7 @@ public class Scene : MonoBehaviour {
             }
         }
     }
-    System.Collections.IEnumerator StartShot()
+    IEnumerator StartShot()
     {
         int width = Screen.width;
         int height = Screen.height;
@@ -96,7 +96,7 @@ public class Scene : MonoBehaviour {
         Stream flstr = new FileStream(mPicturePath, FileMode.Create);
 
         // Writing a byte[] stores the raw bytes; the encoding only affects strings.
-        BinaryWriter sw = new BinaryWriter(flstr, System.Text.Encoding.Unicode);
+        BinaryWriter sw = new BinaryWriter(flstr, Encoding.Unicode);
 
         sw.Write(bytes);
 

@@ -81,8 +81,7 @@ public class ShopScreenShotUtil : MonoBehaviour {
 		// 最后将这些纹理数据，成一个png图片文件   
 		byte[] bytes = screenShot.EncodeToPNG();   
 		GameObject.Destroy(screenShot);
-		string filename = imgPath;   
-		System.IO.File.WriteAllBytes(filename, bytes);   
+		File.WriteAllBytes(imgPath, bytes);   
 	}
 
 	public static string GetPicturePath()
