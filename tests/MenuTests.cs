@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 7 to 12 through the host's scene: end panel, settings, no ads, rank and like, ads,
+/// Through the host's scene: end panel, settings, no ads, rank and like, ads,
 /// language, FPS overlay, capture and animations.
 /// </summary>
 public class MenuTests : GameTest

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 6 through the host's scene: launch, level select, clearing and failing a level, the
+/// Through the host's scene: launch, level select, clearing and failing a level, the
 /// tutorial and pause.
 /// </summary>
 public class PlayTests : GameTest
