@@ -280,7 +280,7 @@ public class CreatGameObject : MonoBehaviour
 
 	public void SetStickCanCkeck()
 	{
-		mcurrentStick.GetmCkeckisOver = false;
+		mcurrentStick.CheckIsOver = false;
 	}
 
 	public void SetCurrentObjectTexture(Texture t)
@@ -347,7 +347,7 @@ public class CreatGameObject : MonoBehaviour
 	{
 		// A new stick spawns only when there is none yet or the current one has finished its
 		// check, which keeps repeated calls from stacking sticks.
-		if (mcurrentStick == null || mcurrentStick.GetmCkeckisOver)
+		if (mcurrentStick == null || mcurrentStick.CheckIsOver)
 		{
 			m_DecorateStick.SetActive(false);
 			GameObject stickObject = Instantiate(stick, stickReference.position, stickReference.rotation);

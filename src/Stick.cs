@@ -23,7 +23,7 @@ public class Stick : MonoBehaviour {
     public float[] m_corectPositionzs;
     public GameObject[] m_particles;
 
-    public bool GetmCkeckisOver
+    public bool CheckIsOver
     {
         get 
         {
